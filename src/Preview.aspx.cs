@@ -84,7 +84,7 @@ public partial class Preview : System.Web.UI.Page
         }
         else
         {
-            b = new Bitmap(Request.PhysicalApplicationPath + "\\Image\\errorPreview.JPG");
+            b = new Bitmap(Request.PhysicalApplicationPath + "/Image/errorPreview.JPG");
             errorMessage = true;
         }
 

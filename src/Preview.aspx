@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Preview.aspx.cs" Inherits="Preview" %>
