@@ -106,6 +106,7 @@ public partial class Preview : System.Web.UI.Page
         
         if (newSize.Width == 0 || newSize.Height == 0)
         {
+            Response.ContentType = "image/gif";
             b.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
         }
         else
@@ -113,13 +114,14 @@ public partial class Preview : System.Web.UI.Page
             Utility.calculatePreviewSize(ref oldSize, (uint)b.Width, (uint)b.Height, newSize);
 
             Bitmap bNew = (Bitmap)b.GetThumbnailImage(oldSize.Width, oldSize.Height, null, new IntPtr());
-            Response.ContentType = "image/gif";
+            Response.ContentType = errorMessage ? "image/jpeg" : "image/gif";
         
             if(!errorMessage)
                 bNew.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
             else
                 bNew.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
-
+            bNew.Dispose();
         }
+        b.Dispose();
     }
 }

@@ -1,5 +1,5 @@
 #!/bin/bash
-# Serves the site as make start does, with test/ as /test, and asks Preview.aspx for each job.
+# Serves the site with test/ as /test and asks Preview.aspx for each job.
 cd "$(dirname "$0")/.."
 tmp=$(mktemp -d)
 setsid make start APPS="/:$PWD/src,/test:$PWD/test" > $tmp/log 2>&1 &
@@ -10,7 +10,7 @@ url=http://127.0.0.1:8080/Preview.aspx
 passed=0
 failed=0
 
-# ask NAME QUERY: the answer's status and the image's size (GIF header or JPEG frame)
+# ask NAME QUERY: the status and the image's size
 ask()
 {
     local jpeg='^ ff d8.* ff c0 .. .. .. (..) (..) (..) (..)'
