@@ -88,7 +88,7 @@ public partial class Preview : System.Web.UI.Page
             errorMessage = true;
         }
 
-        Size oldSize = new Size();
+        Size previewSize = new Size();
         Size newSize = new Size();
 
         string sWidth = Request.QueryString["Width"];
@@ -111,9 +111,9 @@ public partial class Preview : System.Web.UI.Page
         }
         else
         {
-            Utility.calculatePreviewSize(ref oldSize, (uint)b.Width, (uint)b.Height, newSize);
+            Utility.calculatePreviewSize(ref previewSize, (uint)b.Width, (uint)b.Height, newSize);
 
-            Bitmap bNew = (Bitmap)b.GetThumbnailImage(oldSize.Width, oldSize.Height, null, new IntPtr());
+            Bitmap bNew = (Bitmap)b.GetThumbnailImage(previewSize.Width, previewSize.Height, null, IntPtr.Zero);
             Response.ContentType = errorMessage ? "image/jpeg" : "image/gif";
         
             if(!errorMessage)
